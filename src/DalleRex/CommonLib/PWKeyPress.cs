@@ -117,19 +117,19 @@ namespace DalleRex.CommonLib
 		/// <param name="e"></param>
 		public static bool CopyPasteTextBox(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			// KeyValue 67 and 86 are Keys.C and Keys.V, and Shift is not checked. The return value
+			// Key codes 67 and 86 are Keys.C and Keys.V, and Shift is not checked. The return value
 			// is true for any Ctrl chord, but Handled is set only for C and V. The sender has to
 			// be a TextBox or the cast throws.
 			if(e.Control)
 			{
-				if(e.KeyValue == 67)		// 67 is the value corresponding the "C" key
+				if((int)e.KeyCode == 67)		// 67 is the value corresponding the "C" key
 				{	
 					string strSelected = ((TextBox)sender).SelectedText;
 					if (strSelected.Length > 0)
 						Clipboard.SetText(strSelected);
 					e.Handled = true;
 				}
-				else if(e.KeyValue == 86)	// 86 is the value corresponding the "V" key
+				else if((int)e.KeyCode == 86)	// 86 is the value corresponding the "V" key
 				{
 					e.Handled = true;	// don't process Ctrl-V
 

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Drawing.Printing;
 
 using Valmebex.Utilities;
+using Valmebex.Printer;
 
 namespace DalleRex.CommonLib 
 {

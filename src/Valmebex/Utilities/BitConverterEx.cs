@@ -120,7 +120,7 @@ namespace Valmebex.Utilities
 				iBitMask = (iBitMask << 1) + 1;
 
 			// note: startBit is expressed as bit position in word (0 - 31)
-			while ((--iStartBit) > 0)
+			while ((iStartBit--) > 0)
 			{
 				// shift clear bit mask to appropriate start bit
 				iBitMask <<= 1;

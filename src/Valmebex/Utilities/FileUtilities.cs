@@ -111,10 +111,10 @@ namespace Valmebex.Utilities
 
 			if (strFullPath.LastIndexOfAny(new char[]{'*', '?'}) >=0)
 			{
-				// A wildcard pattern must hold a backslash; without one LastIndexOf gives -1 and
-				// Substring throws.
-				strDirectory = strFullPath.Substring(0, strFullPath.LastIndexOf('\\'));
-				strName = strFullPath.Substring(strFullPath.LastIndexOf('\\')+1);
+				// A wildcard pattern must hold a directory separator ('\' on Windows); without one
+				// LastIndexOf gives -1 and Substring throws.
+				strDirectory = strFullPath.Substring(0, strFullPath.LastIndexOf(Path.DirectorySeparatorChar));
+				strName = strFullPath.Substring(strFullPath.LastIndexOf(Path.DirectorySeparatorChar)+1);
 			}
 			else
 			{

@@ -1,5 +1,4 @@
 using System;
-using Valmebex.Drawing;
 using Valmebex.Utilities ;
 using System.IO;
 using Valmebex.Printer ;
@@ -29,13 +28,13 @@ namespace Valmebex.Win32
 			// to GetDateTimeFromTimeT.
 			uint nTimeT = objFindData.creationTime_lowDateTime & 0xffff;
 					nTimeT += (objFindData.creationTime_highDateTime & 0xffff) << 16;
-			this.dtCreation = Win32API.GetDateTimeFromTimeT(nTimeT);
+			this.dtCreation = DateTimeUtilities.GetDateTimeFromTimeT(nTimeT);
 			nTimeT = objFindData.lastAccessTime_lowDateTime & 0xffff;
 			nTimeT += (objFindData.lastAccessTime_highDateTime & 0xffff) << 16 ;
-			dtLastAccess = Win32API.GetDateTimeFromTimeT(nTimeT);
+			dtLastAccess = DateTimeUtilities.GetDateTimeFromTimeT(nTimeT);
 			nTimeT = objFindData.lastWriteTime_lowDateTime &   0xffff;
 			nTimeT += (objFindData.lastWriteTime_highDateTime &   0xffff) << 16;
-			dtLastWrite = Win32API.GetDateTimeFromTimeT(nTimeT) ;
+			dtLastWrite = DateTimeUtilities.GetDateTimeFromTimeT(nTimeT) ;
 			// The size is built the same way, so only the low 16 bits of each half remain; low
 			// 0x12345 and high 0 give 0x2345.
 			nTimeT = objFindData.nFileSizeLow &   0xffff;
