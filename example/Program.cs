@@ -28,7 +28,6 @@ static class Program
 
 		StatusControl objStatus = new StatusControl();
 		objStatus.Text = "Status";
-		objStatus.StatusPosition = 40;
 
 		DigitalTimerCtrl objTimer = new DigitalTimerCtrl();
 		objTimer.Text = "Timer";
@@ -41,7 +40,9 @@ static class Program
 		objProperties.AddPage(objCategory, objStatus);
 		objProperties.AddPage(objCategory, objTimer);
 		objProperties.SelectedPage = objTimer;
-		objForm.Shown += delegate { objTimer.Start(); };
+		// The position draws at once, so it is set once the form is shown: under Mono a control
+		// drawn before its form has a window stays hidden.
+		objForm.Shown += delegate { objStatus.StatusPosition = 40; objTimer.Start(); };
 
 		Application.Run(objForm);
 	}

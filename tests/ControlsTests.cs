@@ -34,8 +34,22 @@ public class ControlsTests
 
 			objProgress.Close();	// a plain close is refused
 			Assert.True(objProgress.Visible);
+			objProgress.Location = new System.Drawing.Point(70, 80);
 			objProgress.CloseEx();
 			Assert.True(TestEnv.Pump(() => !objProgress.Visible));
+			Assert.Equal(70, new ConfigFile().GetInteger("ProgressDialog", "X", -1));
+
+			// The next one opens where the last one closed; its Cancel button raises evtCancel
+			// and closes it.
+			ProgressForm objNext = new ProgressForm();
+			iCancelled = 0;
+			objNext.evtCancel += delegate { iCancelled++; };
+			objNext.ShowDialogEx(objOwner);
+			Application.DoEvents();
+			Assert.Equal(new System.Drawing.Point(70, 80), objNext.Location);
+			Find<Button>(objNext, "m_btnCancel").PerformClick();
+			Assert.True(TestEnv.Pump(() => !objNext.Visible));
+			Assert.True(iCancelled >= 1);
 		}
 	}
 

@@ -7,27 +7,26 @@ using Xunit;
 
 public class PrintTests
 {
-	[Fact]
-	public void PrintHelpers_PreviewMakesEveryPageOfTheReport()
+	/// <summary>Previews a three-page report; gives each page the report drew ("m" when measured only).</summary>
+	static ArrayList Preview(PrintHelpers objPrint, PageSettings objSettings, ref Rectangle rcContents)
 	{
-		TestEnv.NewFolder();
-		PrintHelpers objPrint = new PrintHelpers("Report");
 		ArrayList alPages = new ArrayList();
-		Rectangle rcContents = Rectangle.Empty;
-		objPrint.PageSetupEvent += delegate(object sender, ref PrintHelpers.PageSetupEventArgs e) { e.NumPages = 3; rcContents = e.Bounds; };
+		Rectangle rcSetup = Rectangle.Empty;
+		objPrint.PageSetupEvent += delegate(object sender, ref PrintHelpers.PageSetupEventArgs e) { e.NumPages = 3; rcSetup = e.Bounds; };
 		objPrint.PrintReportEvent += delegate(object sender, PrintHelpers.PrintReportEventArgs e)
 		{
-			Assert.Equal(rcContents, e.Bounds);
-			alPages.Add(objPrint.CurrentPage);
+			Assert.Equal(rcSetup, e.Bounds);
+			alPages.Add(e.MeasureOnly ? (object)"m" : objPrint.CurrentPage);
 		};
 
+		// The preview is closed once it has made its pages.
 		int iPreviews = 0;
 		Timer objTimer = new Timer();
 		objTimer.Interval = 100;
 		objTimer.Tick += delegate
 		{
 			foreach (Form objForm in Application.OpenForms)
-				if (objForm is PrintPreviewDialog && alPages.Count == 3)
+				if (objForm is PrintPreviewDialog && objPrint.CurrentPage == 3)
 				{
 					iPreviews++;
 					objForm.Close();
@@ -36,14 +35,29 @@ public class PrintTests
 				}
 		};
 		objTimer.Start();
-		PageSettings objSettings = new PageSettings();
 		Assert.Same(objSettings, objPrint.PrintReport(objSettings, true, null));
 		objTimer.Dispose();
-
 		Assert.Equal(1, iPreviews);
-		Assert.Equal(new object[] { 1, 2, 3 }, alPages.ToArray());
+		rcContents = rcSetup;
+		return alPages;
+	}
+
+	[Fact]
+	public void PrintHelpers_PreviewMakesEveryPageOfTheReport()
+	{
+		TestEnv.NewFolder();
+		PrintHelpers objPrint = new PrintHelpers("Report");
+		Rectangle rcContents = Rectangle.Empty;
+		Assert.Equal(new object[] { 1, 2, 3 }, Preview(objPrint, new PageSettings(), ref rcContents).ToArray());
 		Assert.True(objPrint.PrintBounds.Contains(rcContents));
 		Assert.Equal(objPrint.PrintBounds.Top + (int)(objPrint.HeaderFont.Height * 1.25) + (int)(objPrint.TitleFont.Height * 3.0), rcContents.Top);
+
+		// A page range measures the pages before ToPage, then draws FromPage to ToPage.
+		PageSettings objRange = new PageSettings();
+		objRange.PrinterSettings.PrintRange = PrintRange.SomePages;
+		objRange.PrinterSettings.FromPage = 2;
+		objRange.PrinterSettings.ToPage = 3;
+		Assert.Equal(new object[] { "m", "m", 2, 3 }, Preview(new PrintHelpers("Range"), objRange, ref rcContents).ToArray());
 	}
 
 	[Fact]
