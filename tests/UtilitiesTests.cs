@@ -34,7 +34,7 @@ public class UtilitiesTests
 		Assert.Equal(-5, objAgain.GetInteger("A/B", "int", 0));
 		Assert.Equal(1.5, objAgain.GetDouble("A", "double", 0));
 		Assert.True(objAgain.GetBoolean("A", "bool", false));
-		Assert.Equal("2020/02/03", objAgain.GetString("A", "date", ""));
+		Assert.Equal(new DateTime(2020, 2, 3), objAgain.GetDateTime("A", "date", DateTime.MinValue));
 		Assert.Equal(new DateTime(2020, 2, 3, 4, 5, 6), objAgain.GetDateTime("A", "datetime", DateTime.MinValue));
 		Assert.Equal(new TimeSpan(1, 30, 0), objAgain.GetTime("A", "time", TimeSpan.Zero));
 		Assert.Equal("text", objAgain.GetString("A", "string", ""));
@@ -60,6 +60,18 @@ public class UtilitiesTests
 		objConfig.SetString("A", "secret", "not base64!");
 		Assert.Equal("fallback", objConfig.Decrypt("A", "secret", "fallback"));
 		Assert.Equal("", ConfigFile.Encrypt(null));
+	}
+
+	[Fact]
+	public void ConfigFile_ValuesGoToTheConfigFilesOwnSection()
+	{
+		string strFolder = TestEnv.NewFolder();
+		ConfigFile objConfig = new ConfigFile(false, ".xml", "Custom", "App", strFolder);
+		objConfig.SetInteger("A", "int", 1);
+		objConfig.SetInteger("A", "int", 2);
+		ConfigFile objAgain = new ConfigFile(false, ".xml", "Custom", "App", strFolder);
+		Assert.Equal(2, objAgain.GetInteger("A", "int", 0));
+		Assert.Single(objAgain.GetXMLChildNodes());
 	}
 
 	[Fact]

@@ -464,7 +464,7 @@ namespace Valmebex.Utilities
 		public DateTime GetDateTime(string strSection, string strAttributeDescription, DateTime dtDefault)
 		{
 			string[] strTemp = GetString(strSection, strAttributeDescription, dtDefault.ToString("yyyy/MM/dd HH:mm:ss")).Trim().Split(' ');
-			string[] strDate = strTemp[0].Split('/'), strTime = strTemp[1].Split(':', '.');
+			string[] strDate = strTemp[0].Split('/'), strTime = strTemp.Length > 1 ? strTemp[1].Split(':', '.') : new string[0];
 			DateTime dt = new DateTime(Int32.Parse(strDate[0]), Int32.Parse(strDate[1]), Int32.Parse(strDate[2]));
 			TimeSpan tsTime = strTime.Length != 0 ? new TimeSpan(0, Int32.Parse(strTime[0]), Int32.Parse(strTime[1]), strTime.Length > 2 ? Int32.Parse(strTime[2]) : 0) : TimeSpan.FromSeconds(0);
 			return dt.Add(tsTime);			
@@ -628,7 +628,7 @@ namespace Valmebex.Utilities
 		///<param name="strValue">string value</param>
 		public void SetString(string strSection, string strAttributeDescription, string strValue)
 		{
-			this.SetString(CONFIG_SECTION, strSection, strAttributeDescription, strValue);
+			this.SetString(m_strSectionName, strSection, strAttributeDescription, strValue);
 		}
 
 		/// <summary>
