@@ -14,7 +14,8 @@ namespace Valmebex.Win32
 		public const int ACM_STOP = 0x0466;	// WM_USER + 102
 
 		/// <summary>
-		/// WIN32_FIND_DATA, as FindFirstFile and FindNextFile fill it in.
+		/// The fields of WIN32_FIND_DATA that FindData reads, in that structure's order (its two
+		/// reserved fields and the alternate name are left out).
 		/// </summary>
 		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
 		public struct Win32FindData
