@@ -72,10 +72,17 @@ public class UtilitiesTests
 		ConfigFile objAgain = new ConfigFile(false, ".xml", "Custom", "App", strFolder);
 		Assert.Equal(2, objAgain.GetInteger("A", "int", 0));
 		Assert.Single(objAgain.GetXMLChildNodes());
+
+		// A second section in the same file lies under the first, not at the document's root.
+		ConfigFile objOther = new ConfigFile(false, ".xml", "Settings", "App", strFolder);
+		objOther.SetInteger("B", "int", 3);
+		objOther.SetInteger("B", "int", 4);
+		Assert.Equal(4, new ConfigFile(false, ".xml", "Settings", "App", strFolder).GetInteger("B", "int", 0));
+		Assert.Single(objOther.GetXMLChildNodes());
 	}
 
 	[Fact]
-	public void ConfigFile_DoublesAreWrittenInvariantUnderAnyCulture()
+	public void ConfigFile_NumbersAndDatesAreWrittenInvariantUnderAnyCulture()
 	{
 		string strFolder = TestEnv.NewFolder();
 		System.Globalization.CultureInfo objCulture = Thread.CurrentThread.CurrentCulture;
@@ -83,6 +90,10 @@ public class UtilitiesTests
 		{
 			Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 			new ConfigFile(strFolder).SetDouble("A", "double", 1.5);
+			// de-DE writes dates with '.', which GetDateTime does not split on.
+			new ConfigFile(strFolder).SetDateTime("A", "datetime", new DateTime(2020, 2, 3, 4, 5, 6));
+			Assert.Equal(new DateTime(2020, 2, 3, 4, 5, 6), new ConfigFile(strFolder).GetDateTime("A", "datetime", DateTime.MinValue));
+			Assert.Equal(new DateTime(2021, 1, 2), new ConfigFile(strFolder).GetDateTime("A", "none", new DateTime(2021, 1, 2)));
 			Assert.Equal("1.5", new ConfigFile(strFolder).GetString("A", "double", ""));
 			Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 			Assert.Equal(1.5, new ConfigFile(strFolder).GetDouble("A", "double", 0));
@@ -100,11 +111,32 @@ public class UtilitiesTests
 		Directory.CreateDirectory(Path.Combine(strFolder, "sub"));
 		File.WriteAllText(Path.Combine(strFolder, "a.txt"), "a");
 		File.WriteAllText(Path.Combine(strFolder, "sub", "b.txt"), "b");
+		File.WriteAllText(Path.Combine(strFolder, "sub", "c.log"), "c");
 
 		ArrayList alVisited = new ArrayList();
 		Assert.Null(FileUtilities.RecurseFolder(delegate(FileInfo fi, object o) { alVisited.Add(fi.Name); return null; }, new DirectoryInfo(strFolder), null));
 		alVisited.Sort();
+		Assert.Equal(new object[] { "a.txt", "b.txt", "c.log" }, alVisited.ToArray());
+
+		// A name pattern holds in the subfolders too.
+		alVisited.Clear();
+		FileUtilities.RecurseFolder(delegate(FileInfo fi, object o) { alVisited.Add(fi.Name); return null; }, new string[] { Path.Combine(strFolder, "*.txt") }, null);
+		alVisited.Sort();
 		Assert.Equal(new object[] { "a.txt", "b.txt" }, alVisited.ToArray());
+
+		// No patterns: every file below the current directory.
+		alVisited.Clear();
+		string strCurrent = Environment.CurrentDirectory;
+		try
+		{
+			Environment.CurrentDirectory = strFolder;
+			FileUtilities.RecurseFolder(delegate(FileInfo fi, object o) { alVisited.Add(fi.Name); return null; }, (string[])null, null);
+		}
+		finally
+		{
+			Environment.CurrentDirectory = strCurrent;
+		}
+		Assert.Equal(3, alVisited.Count);
 
 		// The first non-null answer stops the search.
 		int iCalls = 0;
@@ -131,8 +163,8 @@ public class UtilitiesTests
 	[Fact]
 	public void StringUtilities_EscapeUnescapeRemoveIllegalAndLiterals()
 	{
-		Assert.Equal("a%3Ab%0A%", StringUtilities.Escape("a:b\n%"));
-		Assert.Equal("a:b\n%", StringUtilities.Unescape("a%3Ab%0A%"));
+		Assert.Equal("a%3Ab%0A%2541", StringUtilities.Escape("a:b\n%41"));
+		Assert.Equal("a:b\n%41", StringUtilities.Unescape("a%3Ab%0A%2541"));
 		Assert.Equal("a%b", StringUtilities.Unescape("a%%b"));
 		Assert.Equal("abc\t", StringUtilities.RemoveIllegalCharacterrs("a<b>|c:\t"));
 		Assert.Equal("a\tb\nc\\d", StringUtilities.ConvertLiteralToRegular("a\\tb\\nc\\d"));
@@ -145,6 +177,7 @@ public class UtilitiesTests
 		Assert.Equal(new DateTime(2024, 5, 16, 10, 5, 0), DateTimeUtilities.RoundDateTimeDown(dt, TimeSpan.FromMinutes(5)));
 		Assert.Equal(new DateTime(2024, 5, 16), DateTimeUtilities.RoundDateTimeDown(dt, TimeSpan.FromDays(1)));
 		Assert.Equal(new DateTime(2024, 5, 13), DateTimeUtilities.RoundDateTimeDown(dt, TimeSpan.FromDays(7)));
+		Assert.Equal(new DateTime(2024, 5, 13), DateTimeUtilities.RoundDateTimeDown(new DateTime(2024, 5, 19, 10, 0, 0), TimeSpan.FromDays(7)));	// a Sunday
 		Assert.Equal(new DateTime(2024, 5, 1), DateTimeUtilities.RoundDateTimeDown(dt, TimeSpan.FromDays(30)));
 		Assert.Equal(new DateTime(2024, 1, 1), DateTimeUtilities.RoundDateTimeDown(dt, TimeSpan.FromDays(365)));
 
@@ -179,6 +212,12 @@ public class UtilitiesTests
 		int iSigned = 0xFF;
 		BitConverterEx.SetBitFlag(ref iSigned, 4, 4, 2);	// clears bits 4 to 7 first
 		Assert.Equal(0x2F, iSigned);
+		iSigned = 0;
+		BitConverterEx.SetBitFlag(ref iSigned, 31, 1, 1);	// the sign bit
+		Assert.Equal(int.MinValue, iSigned);
+		iSigned = -1;
+		BitConverterEx.SetBitFlag(ref iSigned, 0, 1, 0);
+		Assert.Equal(-2, iSigned);
 
 		// Bits 1 to 3 hold 111: 7 unsigned, -1 signed; bit 9 lies in the next byte.
 		Assert.Equal(7, BitConverterEx.GetBitField(new byte[] { 0x0E }, 1, 3, false, 0));
@@ -229,20 +268,20 @@ public class UtilitiesTests
 		objDictionary.Add("a", 1);
 		objDictionary.Add("b", 2);
 		objDictionary["a"] = 3;
-		objDictionary["missing"] = 4;
+		objDictionary["missing"] = 4;	// added
 		Assert.Equal(3, objDictionary["a"]);
-		Assert.Null(objDictionary["missing"]);
-		Assert.Equal(new object[] { "b", "a" }, new ArrayList(objDictionary.Keys).ToArray());
+		Assert.Equal(4, objDictionary["missing"]);
+		Assert.Equal(new object[] { "b", "a", "missing" }, new ArrayList(objDictionary.Keys).ToArray());
 		objDictionary.Remove("b");
 		Assert.False(objDictionary.Contains("b"));
 		Assert.Throws<ArgumentNullException>(() => objDictionary.Add(null, 1));
-		object[] arEntries = new object[1];
+		object[] arEntries = new object[2];
 		objDictionary.CopyTo(arEntries, 0);
 		Assert.Equal(new DictionaryEntry("a", 3), arEntries[0]);
 		Assert.Throws<ArgumentOutOfRangeException>(() => objDictionary.CopyTo(arEntries, -1));
 		objDictionary.Clear();
 		Assert.Empty(objDictionary);
-		Assert.Equal(new object[] { "insert a", "insert b", "set a 1>3", "remove b", "clear" }, objHooked.Hooks.ToArray());
+		Assert.Equal(new object[] { "insert a", "insert b", "set a 1>3", "set missing >4", "remove b", "clear" }, objHooked.Hooks.ToArray());
 	}
 
 	[Fact]
@@ -303,25 +342,27 @@ public class UtilitiesTests
 		Assert.NotNull(ResourceManagerEx.GetImage("Updating", objAssembly, true));
 		Assert.Null(ResourceManagerEx.GetImage("Missing", objAssembly, true));
 		Assert.Null(ResourceManagerEx.GetIcon("NoStatus", objAssembly));
+		Assert.NotNull(ResourceManagerEx.GetImage("Upper", typeof(UtilitiesTests).Assembly, false));	// Tests.Images.Upper.PNG
 	}
 
 	[Fact]
 	public void FindData_TakesItsFieldsFromWin32FindData()
 	{
+		// FILETIMEs count 100 ns from 1601: 1970-01-02 is 116445600000000000, high 0x19DB2A7, low 0xFFA84000.
 		Win32API.Win32FindData objWin32 = new Win32API.Win32FindData();
-		objWin32.FileAttributes = 0x21;
-		objWin32.creationTime_lowDateTime = 86400 & 0xffff;
-		objWin32.creationTime_highDateTime = 86400 >> 16;
-		objWin32.lastWriteTime_lowDateTime = 60;
+		objWin32.FileAttributes = 0x4021;
+		objWin32.creationTime_lowDateTime = 0xFFA84000;
+		objWin32.creationTime_highDateTime = 0x19DB2A7;
+		objWin32.lastWriteTime_lowDateTime = 600000000;
 		objWin32.nFileSizeLow = 0x12345;
 		objWin32.nFileSizeHigh = 1;
 		objWin32.fileName = "a.txt";
 		FindData objFindData = new FindData(objWin32);
-		Assert.Equal(Valmebex.Win32.FileAttributes.ReadOnly | Valmebex.Win32.FileAttributes.Archive, objFindData.FileAttributes);
+		Assert.Equal(Valmebex.Win32.FileAttributes.ReadOnly | Valmebex.Win32.FileAttributes.Archive | Valmebex.Win32.FileAttributes.Encrypted, objFindData.FileAttributes);
 		Assert.Equal(new DateTime(1970, 1, 2), objFindData.dtCreation);
-		Assert.Equal(new DateTime(1970, 1, 1), objFindData.dtLastAccess);
-		Assert.Equal(new DateTime(1970, 1, 1, 0, 1, 0), objFindData.dtLastWrite);
-		Assert.Equal(0x12345ul, objFindData.FileSize);
+		Assert.Equal(new DateTime(1601, 1, 1), objFindData.dtLastAccess);
+		Assert.Equal(new DateTime(1601, 1, 1, 0, 1, 0), objFindData.dtLastWrite);
+		Assert.Equal(0x100012345ul, objFindData.FileSize);
 		Assert.Equal("a.txt", objFindData.FileName);
 	}
 }

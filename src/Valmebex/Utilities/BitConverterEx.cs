@@ -101,13 +101,13 @@ namespace Valmebex.Utilities
 			uint iV;
 
 			// Set variables
-			iV = Convert.ToUInt32(iValue);
+			iV = (uint)iValue;
 
 			// Call uint SetBitFlag
-			SetBitFlag(ref iV, Convert.ToUInt32(iStartBit), Convert.ToUInt32(iBitCount), Convert.ToUInt32(iBitFlagValue));
+			SetBitFlag(ref iV, Convert.ToUInt32(iStartBit), Convert.ToUInt32(iBitCount), (uint)iBitFlagValue);
 
-			// Assign value back to integer
-			iValue = Convert.ToInt32(iV);
+			// Assign value back to integer; bit 31 is the sign bit
+			iValue = (int)iV;
 		}
 
 		public static void SetBitFlag(ref uint iValue, uint iStartBit, uint iBitCount, uint iBitFlagValue)

@@ -6,6 +6,7 @@ using System.Security.Cryptography;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Threading;
+using System.Globalization;
 namespace Valmebex.Utilities
 {
 	/// <summary>
@@ -272,14 +273,15 @@ namespace Valmebex.Utilities
 
 				byte[] byteIn = System.Text.UTF8Encoding.UTF8.GetBytes(strText);
 			
-				DESCryptoServiceProvider dSPn = new DESCryptoServiceProvider();
+				using (DESCryptoServiceProvider dSPn = new DESCryptoServiceProvider())
+				using (MemoryStream mSIn = new MemoryStream())
+				using (CryptoStream cSIn = new CryptoStream(mSIn,dSPn.CreateEncryptor(key, IV),CryptoStreamMode.Write))
+				{
+					cSIn.Write(byteIn,0,byteIn.Length);
+					cSIn.FlushFinalBlock();
 				
-				MemoryStream mSIn = new MemoryStream();
-				CryptoStream cSIn = new CryptoStream(mSIn,dSPn.CreateEncryptor(key, IV),CryptoStreamMode.Write);
-				cSIn.Write(byteIn,0,byteIn.Length);
-				cSIn.FlushFinalBlock();
-				
-				return  Convert.ToBase64String(mSIn.ToArray());
+					return  Convert.ToBase64String(mSIn.ToArray());
+				}
 			}
 			catch{}
 			return "";
@@ -293,15 +295,17 @@ namespace Valmebex.Utilities
                     return string.Empty;
                 if (strText == string.Empty)
                     return strText;
-				DESCryptoServiceProvider dSPn = new DESCryptoServiceProvider();
 				byteTemp = Convert.FromBase64String(strText);
 
-				MemoryStream mSIn = new MemoryStream();
-				CryptoStream cSIn = new CryptoStream(mSIn,dSPn.CreateDecryptor(key,IV),CryptoStreamMode.Write);
-				cSIn.Write(byteTemp,0,byteTemp.Length);
-				cSIn.FlushFinalBlock();
+				using (DESCryptoServiceProvider dSPn = new DESCryptoServiceProvider())
+				using (MemoryStream mSIn = new MemoryStream())
+				using (CryptoStream cSIn = new CryptoStream(mSIn,dSPn.CreateDecryptor(key,IV),CryptoStreamMode.Write))
+				{
+					cSIn.Write(byteTemp,0,byteTemp.Length);
+					cSIn.FlushFinalBlock();
 				
-				return System.Text.UTF8Encoding.UTF8.GetString(mSIn.ToArray());
+					return System.Text.UTF8Encoding.UTF8.GetString(mSIn.ToArray());
+				}
 			}
 			catch{}
 			return "";
@@ -463,7 +467,7 @@ namespace Valmebex.Utilities
 		///<param name="dtDefault">default value</param>
 		public DateTime GetDateTime(string strSection, string strAttributeDescription, DateTime dtDefault)
 		{
-			string[] strTemp = GetString(strSection, strAttributeDescription, dtDefault.ToString("yyyy/MM/dd HH:mm:ss")).Trim().Split(' ');
+			string[] strTemp = GetString(strSection, strAttributeDescription, dtDefault.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture)).Trim().Split(' ');
 			string[] strDate = strTemp[0].Split('/'), strTime = strTemp.Length > 1 ? strTemp[1].Split(':', '.') : new string[0];
 			DateTime dt = new DateTime(Int32.Parse(strDate[0]), Int32.Parse(strDate[1]), Int32.Parse(strDate[2]));
 			TimeSpan tsTime = strTime.Length != 0 ? new TimeSpan(0, Int32.Parse(strTime[0]), Int32.Parse(strTime[1]), strTime.Length > 2 ? Int32.Parse(strTime[2]) : 0) : TimeSpan.FromSeconds(0);
@@ -594,7 +598,7 @@ namespace Valmebex.Utilities
 		///<param name="dtValue">datetime value</param>
 		public void SetDate(string strSection, string strAttributeDescription, DateTime dtValue)
 		{
-			this.SetString(strSection, strAttributeDescription, dtValue.ToString(DATE_FORMAT)); 
+			this.SetString(strSection, strAttributeDescription, dtValue.ToString(DATE_FORMAT, CultureInfo.InvariantCulture)); 
 		}
 
 		/// <summary>
@@ -605,7 +609,7 @@ namespace Valmebex.Utilities
 		///<param name="dtValue">datetime value</param>
 		public void SetDateTime(string strSection, string strAttributeDescription, DateTime dtValue)
 		{
-			this.SetString(strSection, strAttributeDescription, dtValue.ToString("yyyy/MM/dd HH:mm:ss")); 
+			this.SetString(strSection, strAttributeDescription, dtValue.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture)); 
 		}
 	
 		/// <summary>
@@ -644,8 +648,9 @@ namespace Valmebex.Utilities
 
 			if (xmlElement == null)
 			{
-				// xmlelement doesn't exist- create it!
-				XmlElement parentNode = m_objXMLDocument.DocumentElement;
+				// xmlelement doesn't exist- create it under the root section, which need not be
+				// the document element
+				XmlElement parentNode = m_objXMLDocument.SelectSingleNode(string.Format("//{0}", strRoot)) as System.Xml.XmlElement;
 
 				// create element path recursively
                 string[] arrSection = strSection.Split('/');

@@ -26,9 +26,9 @@ namespace Valmebex.Utilities
 			else if (tsInterval.Days >= 7)
 			{ //  Round down to the beginning of the week.
 
-				// DayOfWeek runs from Sunday as 0 to Saturday as 6, so this steps back to Monday;
-				// a Sunday is left where it is.
-				while ((int)dtReturn.DayOfWeek > 1)
+				// DayOfWeek runs from Sunday as 0 to Saturday as 6; this steps back to Monday, so a
+				// Sunday goes back six days.
+				while (dtReturn.DayOfWeek != DayOfWeek.Monday)
 					dtReturn -= new TimeSpan(1, 0, 0, 0);
 
 				dtReturn -= dtReturn.TimeOfDay;

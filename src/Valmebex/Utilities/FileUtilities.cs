@@ -45,9 +45,8 @@ namespace Valmebex.Utilities
 			if (arSearchPatterns==null)
 			{ // Search for every file in subdirectories.
 				
-				// An empty pattern gives an empty directory, which the DirectoryInfo constructor
-				// rejects.
-				arSearchPatterns = new string[] {""};
+				// Every file of the current directory and its subdirectories.
+				arSearchPatterns = new string[] {Path.Combine(".", "*.*")};
 			}
 
 			for(int s=0; s<arSearchPatterns.Length; s++)
@@ -82,8 +81,8 @@ namespace Valmebex.Utilities
 					}
 				}
 
-				// Subdirectories are searched only for wildcard patterns with a '*', always with
-				// "*.*" rather than the original name pattern.
+				// Subdirectories are searched only for wildcard patterns with a '*', with the same
+				// name pattern.
 				if (bRecurseSubdirectories 
 					&& objFileInfo==null
 					&& strName.IndexOf('*')>=0)
@@ -92,7 +91,7 @@ namespace Valmebex.Utilities
 					
 					foreach(DirectoryInfo objSubDirectoryInfo in objDirectoryInfo.GetDirectories())
 					{
-						objFileInfo = RecurseFolder(OnRecurseFileHandler, objSubDirectoryInfo, objData, bRecurseSubdirectories);
+						objFileInfo = RecurseFolder(OnRecurseFileHandler, new string[]{Path.Combine(objSubDirectoryInfo.FullName, strName)}, objData, bRecurseSubdirectories);
 						
 						if (objFileInfo != null)
 						{

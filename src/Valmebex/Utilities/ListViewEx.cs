@@ -66,9 +66,9 @@ namespace Valmebex.Utilities
 		
 		public void Sort(int iColumn, bool bAscending)
 		{
-			ListViewItemSorter = new ListViewItemComparer(iColumn, bAscending, IsDateColumn(iColumn));
-			// Passing null as sender goes through the click handler, which flips the direction if
-			// the same column is already sorted; the direction given here can end up reversed.
+			ListViewItemSorter = new ListViewItemComparer(iColumn, !bAscending, IsDateColumn(iColumn));
+			// Passing null as sender goes through the click handler, which flips the direction of
+			// the column just set, so the sort ends in the direction given here.
 			ListViewEx_ColumnClick(null, new ColumnClickEventArgs(iColumn));
 		}
 
@@ -119,8 +119,8 @@ namespace Valmebex.Utilities
 											(y as ListViewItem).SubItems[Column].Text);
 				}
                 
-				// Ascending turns the result round, so "ascending" puts larger values first.
-				if (Ascending)
+				// Descending turns the result round, so larger values come first.
+				if (!Ascending)
 					Result *= -1;
 
 				return Result;

@@ -47,11 +47,20 @@ namespace Valmebex.Utilities
 			Draw(e.Graphics);
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				m_Timer.Dispose();
+			base.Dispose(disposing);
+		}
+
 
 		private void Draw(Graphics g)
 		{
-			g.FillRectangle(new SolidBrush(Color.LightYellow), this.ClientRectangle);
-			g.DrawRectangle(new Pen(Color.Black), 0, 0, Width - 1, Height - 1);
+			using (SolidBrush brush = new SolidBrush(Color.LightYellow))
+				g.FillRectangle(brush, this.ClientRectangle);
+			using (Pen pen = new Pen(Color.Black))
+				g.DrawRectangle(pen, 0, 0, Width - 1, Height - 1);
 		}
 
 
@@ -69,8 +78,11 @@ namespace Valmebex.Utilities
                     // The text is measured with a wrap width of 200, so long text grows in height
                     // rather than width. For example, a measured size of 150 by 30 gives a box of
                     // 170 by 35.
-                    SizeF sizeF = this.CreateGraphics().MeasureString(value, this.Font, 200);
+                    SizeF sizeF;
+                    using (Graphics g = this.CreateGraphics())
+                        sizeF = g.MeasureString(value, this.Font, 200);
 
+                    base.Text = value;
                     this.m_Text.Text = value;
                     int w = (int)sizeF.Width + 20;
                     int h = (int)sizeF.Height + 5;
@@ -104,8 +116,8 @@ namespace Valmebex.Utilities
 
             if (this.Parent != null)
             {
-                int x = Cursor.Position.X - this.Parent.Location.X;
-                int y = Cursor.Position.Y - this.Parent.Location.Y;
+                int x = Cursor.Position.X;
+                int y = Cursor.Position.Y;
 
                 this.Location = this.Parent.PointToClient(new Point(x, y));
 

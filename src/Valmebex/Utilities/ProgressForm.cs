@@ -259,7 +259,7 @@ namespace Valmebex.Utilities
         public void Increment()
         {
             m_objProgressBar.Increment(1);
-            if (this.m_objProgressBar.Value > this.m_objProgressBar.Maximum)
+            if (this.m_objProgressBar.Value >= this.m_objProgressBar.Maximum)
             {
                 CloseEx();
             }
@@ -354,10 +354,12 @@ namespace Valmebex.Utilities
             {
                 m_lblFileName.Text = a_strFileName;
             }
-            // The step grows with each call. Starting from 1, successive calls add 1, then 2, then
-            // 3.
+            // Each call advances the bar by one step and counts one more item.
             if ( increment )
-                this.m_objProgressBar.Increment(this.m_intNoOfItems++);
+            {
+                this.m_objProgressBar.Increment(1);
+                this.m_intNoOfItems++;
+            }
         }
 
 		/// <summary>
@@ -443,9 +445,11 @@ namespace Valmebex.Utilities
 
 		private void ProgressForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
+			// Closing runs first and has already reset the flag, so e.Cancel tells a refused plain
+			// close, which asks to cancel, from one through CloseEx.
 			if  ( m_blnAllowClose )
 				e.Cancel = true ;
-			else if ( evtCancel != null )
+			else if ( e.Cancel && evtCancel != null )
 				evtCancel(); 
 		}
 

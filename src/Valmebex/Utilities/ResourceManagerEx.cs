@@ -62,7 +62,7 @@ namespace Valmebex.Utilities
 				string ext = Path.GetExtension(name).ToLower();
 				if ((ext == ".bmp") || (ext == ".gif") || (ext == ".jpg") || (ext == ".jpeg") || (ext == ".png") || (ext == ".ico"))
 				{
-					string basename = name.Replace(ext, "");
+					string basename = name.Substring(0, name.Length - ext.Length);
 					string part = "";
 					// This takes the last dot-segment of the name without its extension, e.g.
 					// "App.Images.Open" gives ".Open". The id is matched as a substring of that

@@ -52,14 +52,14 @@ namespace Valmebex.Utilities
 
 			for(int i = 0; i < strValue.Length; i ++)
 			{
-				if ((strValue[i] >= (char)0x20) && ("\\/:*?\"<>|".IndexOf(strValue[i]) == -1))
+				if ((strValue[i] >= (char)0x20) && ("\\/:*?\"<>|%".IndexOf(strValue[i]) == -1))
 				{
 					retVal += strValue[i];
 				}
 				else
 				{
-					// Control characters and characters forbidden in file names become %XX in hex,
-					// so ':' becomes %3A. '%' itself is passed through unchanged.
+					// Control characters, characters forbidden in file names and '%' itself become
+					// %XX in hex, so ':' becomes %3A and '%' becomes %25.
 					retVal += string.Format("%{0:X2}", (int)strValue[i]);
 				}
 			}

@@ -131,7 +131,8 @@ namespace Valmebex.Utilities
 
 			set
 			{ 
-				// Setting a key that is not present adds nothing and raises no error.
+				// Setting a key that is not present adds it at the end, through OnSet with a null
+				// old value, as DictionaryBase does.
 				foreach(DictionaryEntry objEntry in m_lstEntries)
 				{
 					if (objEntry.Key.Equals(key))
@@ -157,6 +158,10 @@ namespace Valmebex.Utilities
 						return;
 					}
 				}
+				OnValidate(key, value);
+				OnSet(key, null, value);
+				m_lstEntries.Add(new DictionaryEntry(key, value));
+				OnSetComplete(key, null, value);
 			}
 		}
 
@@ -255,14 +260,14 @@ namespace Valmebex.Utilities
 				}
 				else
 				{
-					ArgumentOutOfRangeException objEx=new ArgumentOutOfRangeException("Index is out of range","index");
+					ArgumentOutOfRangeException objEx=new ArgumentOutOfRangeException("index","Index is out of range");
 					
 					throw (objEx);
 				}
 			}
 			else
 			{
-				ArgumentNullException objEx=new ArgumentNullException("Null array reference","array");
+				ArgumentNullException objEx=new ArgumentNullException("array","Null array reference");
 				throw (objEx);
 			}
 		}

@@ -69,7 +69,7 @@ namespace Valmebex.Win32
         System = 0x00000004,
         Directory = 0x00000010,
         Archive = 0x00000020,
-        Encrypted = 0x00000040,
+        Encrypted = 0x00004000,
         Normal = 0x00000080,
         Temporary = 0x00000100,
         SparseFile = 0x00000200,

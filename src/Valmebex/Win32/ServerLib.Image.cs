@@ -24,21 +24,20 @@ namespace Valmebex.Win32
 		public FindData(Win32API.Win32FindData objFindData)
 		{
 			FileAttributes = (FileAttributes) objFindData.FileAttributes;
-			// Only the low 16 bits of each half are kept and joined into one 32-bit value handed
-			// to GetDateTimeFromTimeT.
-			uint nTimeT = objFindData.creationTime_lowDateTime & 0xffff;
-					nTimeT += (objFindData.creationTime_highDateTime & 0xffff) << 16;
-			this.dtCreation = DateTimeUtilities.GetDateTimeFromTimeT(nTimeT);
-			nTimeT = objFindData.lastAccessTime_lowDateTime & 0xffff;
-			nTimeT += (objFindData.lastAccessTime_highDateTime & 0xffff) << 16 ;
-			dtLastAccess = DateTimeUtilities.GetDateTimeFromTimeT(nTimeT);
-			nTimeT = objFindData.lastWriteTime_lowDateTime &   0xffff;
-			nTimeT += (objFindData.lastWriteTime_highDateTime &   0xffff) << 16;
-			dtLastWrite = DateTimeUtilities.GetDateTimeFromTimeT(nTimeT) ;
-			// The size is built the same way, so only the low 16 bits of each half remain; low
-			// 0x12345 and high 0 give 0x2345.
-			nTimeT = objFindData.nFileSizeLow &   0xffff;
-			nTimeT += (objFindData.nFileSizeHigh &   0xffff) << 16;
+			// Each time is a 64-bit FILETIME, UTC 100-nanosecond intervals since 1601, split
+			// into a low and a high 32-bit half.
+			ulong nTimeT = objFindData.creationTime_lowDateTime;
+					nTimeT += (ulong)objFindData.creationTime_highDateTime << 32;
+			this.dtCreation = DateTime.FromFileTimeUtc((long)nTimeT);
+			nTimeT = objFindData.lastAccessTime_lowDateTime;
+			nTimeT += (ulong)objFindData.lastAccessTime_highDateTime << 32 ;
+			dtLastAccess = DateTime.FromFileTimeUtc((long)nTimeT);
+			nTimeT = objFindData.lastWriteTime_lowDateTime;
+			nTimeT += (ulong)objFindData.lastWriteTime_highDateTime << 32;
+			dtLastWrite = DateTime.FromFileTimeUtc((long)nTimeT) ;
+			// The size is joined the same way from its two 32-bit halves.
+			nTimeT = objFindData.nFileSizeLow;
+			nTimeT += (ulong)objFindData.nFileSizeHigh << 32;
 			FileSize = nTimeT;
 			FileName = objFindData.fileName ;
 			
