@@ -38,10 +38,32 @@ public class CommonLibTests
 		Assert.Single(alLines);
 		Assert.EndsWith("\tError\tsecond", (string)alLines[0]);
 		Assert.True(File.Exists(Path.Combine(strFolder, DateTime.Now.ToLongDateString() + ".log")));
-		// One more than the excess goes: the four newest old files stay beside today's.
-		Assert.Equal(5, Directory.GetFiles(strFolder, "*.log").Length);
-		Assert.False(File.Exists(Path.Combine(strFolder, "old2.log")));
-		Assert.True(File.Exists(Path.Combine(strFolder, "old3.log")));
+		// The excess goes: the five newest old files stay beside today's.
+		Assert.Equal(6, Directory.GetFiles(strFolder, "*.log").Length);
+		Assert.False(File.Exists(Path.Combine(strFolder, "old1.log")));
+		Assert.True(File.Exists(Path.Combine(strFolder, "old2.log")));
+	}
+
+	[Fact]
+	public void ApplicationLog_AFileThatCannotBeOpenedEndsTheWriter()
+	{
+		string strFolder = TestEnv.NewFolder();
+		Directory.CreateDirectory(Path.Combine(strFolder, DateTime.Now.ToLongDateString() + ".log"));
+		ApplicationLog objLog = ApplicationLog.Instance;
+		objLog.Location = strFolder;
+		System.Reflection.FieldInfo objThread = typeof(ApplicationLog).GetField("m_MsgThread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		try
+		{
+			objLog.Error("lost");
+			Assert.True(TestEnv.Pump(() => objThread.GetValue(objLog) == null, 10));
+		}
+		finally
+		{
+			objLog.Location = TestEnv.NewFolder();
+		}
+		// The lock is free again, so the next message is written.
+		objLog.Error("kept");
+		Assert.True(TestEnv.Pump(() => objLog.MessageList(-1).Count == 1));
 	}
 
 	[Fact]
@@ -58,6 +80,7 @@ public class CommonLibTests
 	{
 		using (TimeoutFlag objFlag = new TimeoutFlag(100))
 		{
+			Assert.Equal(100, objFlag.Interval);
 			Assert.False(objFlag.Reached);
 			Assert.True(SpinWait.SpinUntil(() => objFlag.Reached, 10000));
 			Assert.False(objFlag.Started);
@@ -98,6 +121,7 @@ public class CommonLibTests
 	{
 		string strFolder = TestEnv.NewFolder();
 		File.WriteAllText(Path.Combine(strFolder, "existing.log"), "");
+		File.WriteAllText(Path.Combine(strFolder, "existing.txt"), "");
 		using (FileWatchItem objWatch = new FileWatchItem())
 		{
 			objWatch.Path = strFolder;
@@ -105,7 +129,7 @@ public class CommonLibTests
 			ArrayList alArrived = ArrayList.Synchronized(new ArrayList());
 			objWatch.NewFileArrived += delegate(object sender, string filename) { alArrived.Add(Path.GetFileName(filename)); };
 			objWatch.ExistingFiles();
-			Assert.Equal(new object[] { "existing.log" }, alArrived.ToArray());
+			Assert.Equal(new object[] { "existing.txt" }, alArrived.ToArray());
 			alArrived.Clear();
 
 			objWatch.Started = true;
@@ -144,6 +168,25 @@ public class CommonLibTests
 		}
 		Assert.Equal("a.txt", alArrived[0]);
 		Assert.Equal("a.txt", alArrived[1]);
+
+		// A scan that fails, here on a deleted folder, is logged and the poller goes on.
+		ArrayList alErrors = ArrayList.Synchronized(new ArrayList());
+		ApplicationLog.NewMessageArrivedDel objHandler = delegate(string type, DateTime time, string message) { alErrors.Add(message); };
+		ApplicationLog.Instance.NewMessageArrived += objHandler;
+		Directory.Delete(strFolder, true);
+		objPoll.Started = true;
+		try
+		{
+			Assert.True(SpinWait.SpinUntil(() => alErrors.Count >= 2, 20000));
+		}
+		finally
+		{
+			objPoll.Dispose();
+			ApplicationLog.Instance.NewMessageArrived -= objHandler;
+		}
+		Assert.StartsWith("HuntFiles error", (string)alErrors[0]);
+		Directory.CreateDirectory(strFolder);
+		File.WriteAllText(Path.Combine(strFolder, "a.txt"), "");
 
 		string strFile = Path.Combine(strFolder, "a.txt");
 		Exception objError = Assert.Throws<Exception>(() => objPoll.Path = Path.Combine(strFile, "sub"));

@@ -32,12 +32,27 @@ public class ControlsTests
 			Assert.Equal("file", Find<Label>(objProgress, "m_lblFileName").Text);
 			Assert.Equal(1, Find<ProgressBar>(objProgress, "m_objProgressBar").Value);
 
-			objProgress.Close();	// a plain close is refused
+			objProgress.Close();	// a plain close is refused, and asks to cancel
 			Assert.True(objProgress.Visible);
+			Assert.Equal(1, iCancelled);
 			objProgress.Location = new System.Drawing.Point(70, 80);
 			objProgress.CloseEx();
 			Assert.True(TestEnv.Pump(() => !objProgress.Visible));
+			Assert.Equal(1, iCancelled);
 			Assert.Equal(70, new ConfigFile().GetInteger("ProgressDialog", "X", -1));
+
+			// One step a file, and the last item closes it without cancelling.
+			ProgressForm objSteps = new ProgressForm(10);
+			iCancelled = 0;
+			objSteps.evtCancel += delegate { iCancelled++; };
+			objSteps.ShowDialogEx(objOwner);
+			objSteps.UpdateNameOfFile("a");
+			objSteps.UpdateNameOfFile("b");
+			Assert.Equal(2, Find<ProgressBar>(objSteps, "m_objProgressBar").Value);
+			for (int i = 2; i < 10; i++)
+				objSteps.Increment();
+			Assert.True(TestEnv.Pump(() => !objSteps.Visible));
+			Assert.Equal(0, iCancelled);
 
 			// The next one opens where the last one closed; its Cancel button raises evtCancel
 			// and closes it.
@@ -49,7 +64,7 @@ public class ControlsTests
 			Assert.Equal(new System.Drawing.Point(70, 80), objNext.Location);
 			Find<Button>(objNext, "m_btnCancel").PerformClick();
 			Assert.True(TestEnv.Pump(() => !objNext.Visible));
-			Assert.True(iCancelled >= 1);
+			Assert.Equal(1, iCancelled);
 		}
 	}
 
@@ -194,6 +209,11 @@ public class ControlsTests
 			Assert.True(objTip.Visible);
 			Assert.Equal("hello", objTip.Controls[0].Text);
 			Assert.Equal(System.Drawing.Color.LightYellow, objTip.BackColor);
+			// It opens at the cursor.
+			objTip.FindForm().Location = new System.Drawing.Point(50, 40);
+			Cursor.Position = objTip.Parent.PointToScreen(new System.Drawing.Point(30, 20));
+			objTip.Text = "here";
+			Assert.Equal(new System.Drawing.Point(30, 20), objTip.Location);
 			DateTime dtShown = DateTime.Now;
 			Assert.True(TestEnv.Pump(() => !objTip.Visible, 30));
 			Assert.True(DateTime.Now - dtShown > TimeSpan.FromSeconds(9));
@@ -223,7 +243,7 @@ public class ControlsTests
 			objStatus.StepSize = 30;
 			objStatus.StatusPosition = 90;
 			objStatus.Step();
-			Assert.Equal(120, objStatus.StatusPosition);
+			Assert.Equal(100, objStatus.StatusPosition);
 			objStatus.Reset();
 			Assert.Equal(0, objStatus.StatusPosition);
 
@@ -238,7 +258,31 @@ public class ControlsTests
 			typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.Invoke(objStatus, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
 			Assert.Same(objStatus, objClicked);
+
+			// The bar fills from StartPoint: empty at 50 of 50 to 100.
+			objStatus.AnimationStyle = StatusControl.StyleLeftToRight;
+			objStatus.Updating = false;
+			objStatus.ShowMarkers = false;
+			objStatus.StartPoint = 50;
+			objStatus.StatusPosition = 50;
+			Assert.Equal(0, BarPixels(objStatus));
+			objStatus.StatusPosition = 75;
+			Assert.True(BarPixels(objStatus) > 0);
 		}
+	}
+
+	static int BarPixels(StatusControl objStatus)
+	{
+		int iCount = 0;
+		using (System.Drawing.Bitmap objBitmap = new System.Drawing.Bitmap(objStatus.Width, objStatus.Height))
+		{
+			objStatus.DrawToBitmap(objBitmap, new System.Drawing.Rectangle(0, 0, objStatus.Width, objStatus.Height));
+			for (int x = 0; x < objStatus.Width; x++)
+				for (int y = 0; y < objStatus.Height; y++)
+					if (objBitmap.GetPixel(x, y).ToArgb() == System.Drawing.Color.LimeGreen.ToArgb())
+						iCount++;
+		}
+		return iCount;
 	}
 
 	[Fact]
@@ -263,6 +307,12 @@ public class ControlsTests
 			Assert.Equal(1, iDone);
 			Assert.Equal(4, typeof(DigitalTimerCtrl).GetField("m_Sec", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(objTimer));
 		}
+
+		// One that is not loaded yet, as on a tab page not shown, counts without drawing.
+		DigitalTimerCtrl objHidden = new DigitalTimerCtrl();
+		objHidden.Time = new TimeSpan(0, 0, 5);
+		objHidden.Step();
+		Assert.Equal(4, typeof(DigitalTimerCtrl).GetField("m_Sec", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(objHidden));
 	}
 
 	static void AssertNear(System.Drawing.Color objExpected, System.Drawing.Color objActual)
@@ -283,6 +333,12 @@ public class ControlsTests
 			AssertNear(objActive, objBitmap.GetPixel(50, 0));
 			AssertNear(objInactive, objBitmap.GetPixel(50, 19));
 			AssertNear(objActive, objBitmap.GetPixel(50, 39));
+
+			// A repainted strip takes its part of the label's gradient.
+			using (System.Drawing.Graphics objGraphics = System.Drawing.Graphics.FromImage(objBitmap))
+				typeof(Control).GetMethod("OnPaintBackground", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.Invoke(objLabel, new object[] { new PaintEventArgs(objGraphics, new System.Drawing.Rectangle(0, 20, 100, 10)) });
+			AssertNear(objInactive, objBitmap.GetPixel(50, 20));
 		}
 	}
 
@@ -336,9 +392,11 @@ public class ControlsTests
 		{
 			TreeNode objGeneral = objProperties.AddCategory("General");
 			TreeNode objNested = objProperties.AddCategory("Nested", objGeneral);
+			TreeNode objOther = objProperties.AddCategory("Other", objGeneral);
 			Control objOne = objProperties.AddPage(objGeneral, new Panel { Text = "One", Size = new System.Drawing.Size(400, 300) });
-			Control objTwo = objProperties.AddPage(objGeneral, new Panel { Text = "Two" });
+			Control objTwo = objProperties.AddPage(objGeneral, new Panel { Text = "Two", Size = new System.Drawing.Size(300, 250) });
 			Control objThree = objProperties.AddPage(objNested, new Panel { Text = "Three" });
+			Control objFour = objProperties.AddPage(objOther, new Panel { Text = "Four" });
 
 			ArrayList alSelected = new ArrayList();
 			objProperties.OnAfterNodeSelectedEventHandler += delegate(object sender, TreeViewEventArgs e) { alSelected.Add(e.Node.Tag); };
@@ -358,17 +416,19 @@ public class ControlsTests
 
 			objProperties.RemovePage(objOne);
 			Assert.Equal(new object[] { objTwo }, objProperties.GetCategoryPages("General").ToArray());
+			objProperties.RemovePage(objFour);	// under the second subcategory
+			Assert.Null(objProperties.GetPageNode("Four"));
 			objProperties.RemoveCategory(objNested);
 			Assert.Null(objProperties.GetCategoryNode("Nested"));
+
+			// The parent grows so that the largest page left (300 by 250) fits beside the tree.
+			objProperties.FitPages();
+			Assert.Equal(250, objPanel.Height);
+			Assert.Equal(472 + 300 - (472 - objProperties.TreeWidth - 3), objPanel.Width);
 
 			objProperties.DockFillPages = true;
 			Assert.Equal(DockStyle.Fill, objTwo.Dock);
 			Assert.True(objProperties.DockFillPages);
-
-			// The parent grows so that the largest page (400 by 300) fits beside the tree.
-			objProperties.FitPages();
-			Assert.Equal(300, objPanel.Height);
-			Assert.Equal(472 + 400 - (472 - objProperties.TreeWidth - 3), objPanel.Width);
 		}
 	}
 }

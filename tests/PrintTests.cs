@@ -52,12 +52,12 @@ public class PrintTests
 		Assert.True(objPrint.PrintBounds.Contains(rcContents));
 		Assert.Equal(objPrint.PrintBounds.Top + (int)(objPrint.HeaderFont.Height * 1.25) + (int)(objPrint.TitleFont.Height * 3.0), rcContents.Top);
 
-		// A page range measures the pages before ToPage, then draws FromPage to ToPage.
+		// A page range measures the pages before FromPage, then draws FromPage to ToPage.
 		PageSettings objRange = new PageSettings();
 		objRange.PrinterSettings.PrintRange = PrintRange.SomePages;
 		objRange.PrinterSettings.FromPage = 2;
 		objRange.PrinterSettings.ToPage = 3;
-		Assert.Equal(new object[] { "m", "m", 2, 3 }, Preview(new PrintHelpers("Range"), objRange, ref rcContents).ToArray());
+		Assert.Equal(new object[] { "m", 2, 3 }, Preview(new PrintHelpers("Range"), objRange, ref rcContents).ToArray());
 	}
 
 	[Fact]

@@ -106,7 +106,7 @@ namespace DalleRex.CommonLib
 
 		/// <summary>
 		/// The file name is fixed from today's date here. A new FileSystemWatcher is made on every
-		/// call, so each Location set adds another watcher.
+		/// call, and the one watching the previous Location is disposed.
 		/// </summary>
 		private void Init()
 		{
@@ -119,6 +119,7 @@ namespace DalleRex.CommonLib
 			}
 
 			//Create a new FileSystemWatcher and set its properties.
+			if(m_FileWatcher != null) m_FileWatcher.Dispose();
 			m_FileWatcher = new FileSystemWatcher(m_strLocation, m_strFilter);
 
 			m_FileWatcher.Created += new FileSystemEventHandler(this.m_FileWatcher_Created);
@@ -194,7 +195,16 @@ namespace DalleRex.CommonLib
 			lock(this)
 			{
 				LogFileLock.AcquireWriterLock(10000);
-				m_File = new StreamWriter(m_strFile, true);
+				try
+				{
+					m_File = new StreamWriter(m_strFile, true);
+				}
+				catch
+				{
+					// No file is open, so the lock is not kept either.
+					LogFileLock.ReleaseWriterLock();
+					throw;
+				}
 
 				PurgeFiles();
 			}
@@ -243,10 +253,9 @@ namespace DalleRex.CommonLib
 
 				if(files.Count > MaxLogFiles)
 				{
-					// The "<=" deletes one more file than the excess. For example, with 7 old
-					// files and MaxLogFiles 5, indexes 0 to 2 go and 4 remain, besides the current
-					// file.
-					for(int i = 0; i <= files.Count - MaxLogFiles; i++)
+					// Only the excess goes. For example, with 7 old files and MaxLogFiles 5,
+					// indexes 0 and 1 go and 5 remain, besides the current file.
+					for(int i = 0; i < files.Count - MaxLogFiles; i++)
 					{
 						File.Delete(((FileInfo)files[i]).FullName);
 					}
@@ -264,12 +273,14 @@ namespace DalleRex.CommonLib
 			lock(this)
 			{
 				TextReader tfRead = null;
+				bool bLocked = false;
 
 				try
 				{
 					if(File.Exists(m_strFile))
 					{
 						LogFileLock.AcquireReaderLock(10000);
+						bLocked = true;
 						tfRead = new StreamReader(m_strFile, true);
 						
 						string strRead = null;
@@ -301,11 +312,14 @@ namespace DalleRex.CommonLib
 				}
 				finally
 				{
-					// The reader lock is released only when a reader was actually opened. If the
-					// lock was taken but the StreamReader constructor threw, the lock stays held.
+					// The reader lock is released whenever it was taken, even if the StreamReader
+					// constructor threw.
 					if(tfRead != null)
 					{
 						tfRead.Close();
+					}
+					if(bLocked)
+					{
 						LogFileLock.ReleaseReaderLock();
 					}
 				}
@@ -349,8 +363,8 @@ namespace DalleRex.CommonLib
 		}
 
 		/// <summary>
-		/// Unlike Error(Exception), nothing here is guarded, so an exception with no TargetSite,
-		/// such as one that was never thrown, raises a NullReferenceException.
+		/// An exception with no TargetSite, such as one that was never thrown, is logged without
+		/// its method.
 		/// </summary>
 		public void Error(DateTime dtTime, Exception ex, object parent)
 		{
@@ -361,7 +375,11 @@ namespace DalleRex.CommonLib
 				strMsg += " " + parent.ToString();
 			}
 
-			strMsg += "\r\n" + ex.TargetSite.ReflectedType.Name + "." + ex.TargetSite.Name + ";\r\n";
+			strMsg += "\r\n";
+			if(ex.TargetSite != null)
+			{
+				strMsg += ex.TargetSite.ReflectedType.Name + "." + ex.TargetSite.Name + ";\r\n";
+			}
 			strMsg += ex.Source + "\r\n";
 			strMsg += ex.GetType().ToString() + "\r\n";
 			strMsg += ex.StackTrace;
@@ -391,8 +409,8 @@ namespace DalleRex.CommonLib
 
 		private void ProcessMessageProc()
 		{
-			// Count is read outside the lock. A message added just after the loop ends can sit in
-			// the queue until the next Message call starts a thread.
+			// Count is read outside the lock. A message added just after the loop ends is found
+			// under the lock below, which then starts the next writer thread.
 			while(m_Messages.Count > 0)
 			{
 				object aMsg;
@@ -405,12 +423,20 @@ namespace DalleRex.CommonLib
 				if(aMsg is AppLogMessage) Log((AppLogMessage)aMsg);
 			}
 
-			lock(m_MsgThread)
+			lock(m_Messages)
 			{
-				m_File.Close();
-				LogFileLock.ReleaseWriterLock();
+				if(m_File != null)
+				{
+					m_File.Close();
+					LogFileLock.ReleaseWriterLock();
+				}
 				m_File = null;
 				m_MsgThread = null;
+				if(m_Messages.Count > 0)
+				{
+					m_MsgThread = new Thread(new ThreadStart(ProcessMessageProc));
+					m_MsgThread.Start();
+				}
 			}
 		}
 
@@ -448,9 +474,9 @@ namespace DalleRex.CommonLib
 			}
 			catch(Exception ex)
 			{
-				// The failure is logged through the same queue, so an error that repeats on every
-				// write keeps producing more error messages.
-				Instance.Error(ex);
+				// The failure goes to the trace listeners, not through the same queue, where an
+				// error that repeats on every write would keep producing more error messages.
+				System.Diagnostics.Trace.WriteLine(ex.ToString());
 			}
 		}
 	}

@@ -37,8 +37,9 @@ namespace DalleRex.CommonLib
 		/// <param name="alngInterval">The time in milliseconds before the flag is set.</param>
 		public TimeoutFlag(long alngInterval)
 		{
-			// The timer starts counting here, but Interval keeps its 1000 ms default; the passed
-			// value is used only for this first run.
+			// The timer starts counting here, and the passed value is kept as Interval for later
+			// starts.
+			mlngInterval = alngInterval;
 			SetupTimer(alngInterval);
 			mbolStarted = true;
 			mbolReached = false;

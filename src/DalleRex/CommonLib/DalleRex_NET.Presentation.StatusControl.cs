@@ -83,6 +83,13 @@ namespace DalleRex.CommonLib
 				{
 					components.Dispose();
 				}
+				m_brushExcellent.Dispose();
+				m_brushGood.Dispose();
+				m_brushBad.Dispose();
+				m_textBrush.Dispose();
+				m_statusBackground.Dispose();
+				m_penBorderOutSide.Dispose();
+				m_penBorderInSide.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -198,7 +205,7 @@ namespace DalleRex.CommonLib
         public System.Drawing.Color TextColor
         {
             get	{ return m_textBrush.Color; }
-            set	{ m_textBrush = new SolidBrush(value); }
+            set	{ m_textBrush.Color = value; }
         }
         /// <summary>
         /// Set or get the colour of an excellent status
@@ -207,7 +214,7 @@ namespace DalleRex.CommonLib
         public System.Drawing.Color ExcellentColor
         {
             get	{ return m_brushExcellent.Color; }
-            set	{ m_brushExcellent = new SolidBrush(value); }
+            set	{ m_brushExcellent.Color = value; }
         }
         /// <summary>
         /// Set or get the colour of a good status
@@ -216,7 +223,7 @@ namespace DalleRex.CommonLib
         public System.Drawing.Color GoodColor
         {
             get	{ return m_brushGood.Color; }
-            set	{ m_brushGood = new SolidBrush(value); }
+            set	{ m_brushGood.Color = value; }
         }
         /// <summary>
         /// Set or get the colour of a bad status
@@ -225,7 +232,7 @@ namespace DalleRex.CommonLib
         public System.Drawing.Color BadColor
         {
             get	{ return m_brushBad.Color;	}
-            set	{ m_brushBad = new SolidBrush(value); }
+            set	{ m_brushBad.Color = value; }
         }
 
         /// <summary>
@@ -344,11 +351,10 @@ namespace DalleRex.CommonLib
 		/// </summary>
 		public void Step()
 		{
-			// The check runs before adding, so the position can pass EndPoint by up to one step;
-			// with end 100, step 30 and position 90 it becomes 120. DrawStatus clamps it back for
-			// drawing.
+			// The position stops at EndPoint; with end 100, step 30 and position 90 it becomes
+			// 100.
 			if(m_currentPosition< m_endPoint)
-				m_currentPosition += m_stepSize;
+				m_currentPosition = Math.Min(m_currentPosition + m_stepSize, m_endPoint);
 			RefreshDisplay();
 		}
 		
@@ -357,9 +363,8 @@ namespace DalleRex.CommonLib
 		/// </summary>
 		public void Reset()
 		{
-			// No repaint happens here, so the bar keeps its old look until something else calls
-			// RefreshDisplay.
 			m_currentPosition = m_startPoint;
+			RefreshDisplay();
 		}
 		
         private void DrawBorder(Graphics g)
@@ -391,8 +396,8 @@ namespace DalleRex.CommonLib
 			{
                 // Draws straight onto a new surface and then forces a synchronous repaint, so the
                 // Paint handler draws everything a second time.
-                Graphics g = CreateGraphics();
-				RefreshDisplay(g);
+                using (Graphics g = CreateGraphics())
+					RefreshDisplay(g);
 				Invalidate();
 				Refresh();
             }
@@ -420,8 +425,8 @@ namespace DalleRex.CommonLib
 			else if(pos > m_endPoint)
 				pos = (float)m_endPoint;
 
-			// The fraction is pos divided by the span, not (pos - start) divided by the span; with
-			// start 0, end 100 and pos 40 it is 0.4.
+			// The fraction is (pos - start) divided by the span; with start 50, end 100 and pos 70
+			// it is 0.4.
 			float nPercenage = GetPercent(pos);
 			
 			System.Drawing.Brush brush = this.GetStatusBrush();
@@ -447,7 +452,8 @@ namespace DalleRex.CommonLib
 					break;
 			}
             g.FillRectangle(brush, bounds);
-            g.DrawRectangle(new Pen(Color.Black, 2) , rectTotal);
+            using (Pen pen = new Pen(Color.Black, 2))
+                g.DrawRectangle(pen , rectTotal);
 			
 			DrawBitmaps(g);
 			DrawMarkers(g);
@@ -571,6 +577,11 @@ namespace DalleRex.CommonLib
 			}
 			
             g.DrawString(text, font, brush, new RectangleF(pntPosition.X, pntPosition.Y, this.Width, rectTotal.Height));
+            if (font != m_textFont)
+            {
+                brush.Dispose();
+                font.Dispose();
+            }
 
 		}
 		
@@ -665,9 +676,11 @@ namespace DalleRex.CommonLib
 						break;
 				}
 
-				Pen pen = new Pen(Color.Black);
-				g.DrawLine(pen , point1.X, point1.Y, point2.X, point2.Y);
-				g.DrawLine(pen ,point3.X, point3.Y, point4.X, point4.Y);
+				using (Pen pen = new Pen(Color.Black))
+				{
+					g.DrawLine(pen , point1.X, point1.Y, point2.X, point2.Y);
+					g.DrawLine(pen ,point3.X, point3.Y, point4.X, point4.Y);
+				}
 			}
 		}
 		
@@ -675,7 +688,7 @@ namespace DalleRex.CommonLib
 		{
 			// The span is EndPoint minus StartPoint; if they are equal, the float division gives
 			// infinity or NaN rather than an exception.
-			return (float)val/((float)m_endPoint - m_startPoint);
+			return ((float)val - m_startPoint)/((float)m_endPoint - m_startPoint);
 		}
 		
         private System.Drawing.Brush GetStatusBrush()

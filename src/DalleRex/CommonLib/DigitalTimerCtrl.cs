@@ -71,9 +71,9 @@ namespace DalleRex.CommonLib
         #endregion -------------------------------
         #region Private Functions ----------------------------------------------
         /// <summary>
-        /// The layout comes from the width alone. Each digit is Width/5.5 minus 8 pixels wide and
-        /// twice that high. For example, at width 354: 354/5.5 = 64, minus 8 gives 56 wide by 112
-        /// high, with colons 18 wide. The height of the control is not considered.
+        /// Each digit is Width/5.5 minus 8 pixels wide and twice that high, narrowed so that it
+        /// fits the height less 8 pixels above and below. For example, at 354 by 70: 354/5.5 = 64,
+        /// minus 8 gives 56, narrowed to 27 wide by 54 high, with colons 9 wide.
         /// </summary>
         private Rectangle PreparePanels()
         {
@@ -88,6 +88,7 @@ namespace DalleRex.CommonLib
 
             width = (int)(total.Width / 5.5);
             width -= widthSpace;
+            width = Math.Min(width, (total.Height - 2 * widthSpace) / 2);
 
             space = 2;
             // make minimum space
@@ -264,6 +265,10 @@ namespace DalleRex.CommonLib
                 {
                     components.Dispose();
                 }
+                if (m_Graphics != null)
+                {
+                    m_Graphics.Dispose();
+                }
             }
             base.Dispose( disposing );
             m_ShowTimer.Dispose();
@@ -311,7 +316,8 @@ namespace DalleRex.CommonLib
 
         private void DisplayTime(Graphics g)
         {
-            g.FillRectangle(new SolidBrush(BackColor), 0, 0, Width, Height);
+            using (SolidBrush brush = new SolidBrush(BackColor))
+                g.FillRectangle(brush, 0, 0, Width, Height);
 
             int hour = 0, min = 0;
             hour = m_Hour;
@@ -353,9 +359,12 @@ namespace DalleRex.CommonLib
         private void OnColonTimer(object sender, System.EventArgs e)
         {
             // Draws straight to the window graphics outside OnPaint. m_Graphics is only set in
-            // OnLoad, so starting before the control loads fails here.
-            m_ColonDisplay[0].DrawColon(m_Graphics, ColonType.Rectangular, m_Blink);
-            m_ColonDisplay[1].DrawColon(m_Graphics, ColonType.Rectangular, m_Blink);
+            // OnLoad, so before the control loads nothing is drawn.
+            if (m_Graphics != null)
+            {
+                m_ColonDisplay[0].DrawColon(m_Graphics, ColonType.Rectangular, m_Blink);
+                m_ColonDisplay[1].DrawColon(m_Graphics, ColonType.Rectangular, m_Blink);
+            }
             m_Blink = !m_Blink;
         }
 
@@ -436,8 +445,9 @@ namespace DalleRex.CommonLib
             m_Hour = currentTime.Hour;
             m_Min = currentTime.Minute;
             m_Sec = currentTime.Second;
-            // Repaints through m_Graphics, so Step needs the control to be loaded as well.
-            DisplayTime(m_Graphics);
+            // Repaints through m_Graphics once the control is loaded; OnPaint shows the time after.
+            if (m_Graphics != null)
+                DisplayTime(m_Graphics);
         }
 
         #endregion ---------------------------------

@@ -52,14 +52,14 @@ namespace DalleRex.CommonLib
 		}
 
 		/// <summary>
-		/// Runs synchronously on the caller's thread and matches against the base Filter. With a
-		/// ';' list Filter is "*.*", so every file in the folder is reported here, not just the
-		/// listed extensions.
+		/// Runs synchronously on the caller's thread and matches against the base Filter, or with a
+		/// ';' list against each pattern of the list.
 		/// </summary>
 		public void ExistingFiles()
 		{
 			DirectoryInfo objDirInfo = new DirectoryInfo(Path);
-			foreach (FileInfo objFileInfo in objDirInfo.GetFiles(Filter))
+			foreach (string strFilter in (mstrFilters != "" ? mstrFilters : Filter).Split(new char[]{';'}, 100))
+			foreach (FileInfo objFileInfo in objDirInfo.GetFiles(strFilter))
 			{		
 				if (NewFileArrived != null)
 				{

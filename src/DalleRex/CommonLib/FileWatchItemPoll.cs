@@ -254,14 +254,22 @@ namespace DalleRex.CommonLib
 
 		/// <summary>
 		/// Timer callbacks run on pool threads and can overlap when a scan outlasts Interval. The
-		/// lock makes overlapping scans run one after another.
+		/// lock makes overlapping scans run one after another. A failed scan is logged, since an
+		/// exception left on a pool thread ends the process, and the next tick tries again.
 		/// </summary>
 		private void TimerHandler(Object stateInfo)
 		{
 			// Lock to allow existing thread to complete.
 			lock (this)
 			{
-				HuntFiles();
+				try
+				{
+					HuntFiles();
+				}
+				catch (FileWatchItemPollException e)
+				{
+					ApplicationLog.Instance.Error(e);
+				}
 			}
 		}
 

@@ -11,14 +11,15 @@ namespace DalleRex.CommonLib
 	{
 		/// <summary>
 		/// Draws two vertical gradients in the caption colours: ActiveCaption to InactiveCaption
-		/// over the top half, then back again. All coordinates come from ClipRectangle, not from
-		/// the whole label. For a 20-pixel clip, the first band starts at 0 and the second at 10.
+		/// over the top half, then back again. All coordinates come from the whole label, so a
+		/// repainted strip matches the rest. For a 20-pixel label, the first band starts at 0 and
+		/// the second at 10.
 		/// </summary>
 		protected override void OnPaintBackground(PaintEventArgs a_PEvent)
 		{
 			try
 			{
-				Rectangle TheRectangle = a_PEvent.ClipRectangle;
+				Rectangle TheRectangle = this.ClientRectangle;
 				System.Drawing.Drawing2D.LinearGradientBrush TheLinearGradientBrush;
 				
 				TheLinearGradientBrush = new LinearGradientBrush(	new Point(TheRectangle.X, TheRectangle.Y),											
@@ -30,6 +31,7 @@ namespace DalleRex.CommonLib
 					TheRectangle.X, TheRectangle.Y,
 					TheRectangle.X + TheRectangle.Width,
 					TheRectangle.Y + TheRectangle.Height / 2);
+				TheLinearGradientBrush.Dispose();
 
 				TheLinearGradientBrush = new LinearGradientBrush(	new Point(TheRectangle.X, TheRectangle.Y + TheRectangle.Height/ 2 - 1),											
 					new Point(TheRectangle.X, TheRectangle.Y + TheRectangle.Height),
@@ -40,13 +42,15 @@ namespace DalleRex.CommonLib
 					TheRectangle.X, TheRectangle.Y + TheRectangle.Height / 2,
 					TheRectangle.X + TheRectangle.Width,
 					TheRectangle.Y + TheRectangle.Height);
+				TheLinearGradientBrush.Dispose();
 			}
 			catch
 			{
-				// Any painting exception falls back to a plain BackColor fill. A clip 1 pixel
+				// Any painting exception falls back to a plain BackColor fill. A label 1 pixel
 				// high, for example, makes both brush points equal since 1/2 is 0, and
 				// LinearGradientBrush throws for equal points.
-				a_PEvent.Graphics.FillRectangle(new SolidBrush(this.BackColor), a_PEvent.ClipRectangle);
+				using (SolidBrush TheBrush = new SolidBrush(this.BackColor))
+					a_PEvent.Graphics.FillRectangle(TheBrush, a_PEvent.ClipRectangle);
 			}
 		}
 	}

@@ -208,9 +208,9 @@ namespace DalleRex.CommonLib
 				{
 					m_intSomePagesTo=e.PageSettings.PrinterSettings.ToPage;
 					// For a page range, the report runs in measure-only mode for pages 1 to
-					// ToPage-1 to move StartItemIndex forward. For FromPage 3 and ToPage 5 it runs
-					// twice, yet printing starts at page 3.
-					for(int x=1;x<m_intSomePagesTo;x++)
+					// FromPage-1 to move StartItemIndex forward. For FromPage 3 and ToPage 5 it runs
+					// twice, and printing starts at page 3.
+					for(int x=1;x<e.PageSettings.PrinterSettings.FromPage;x++)
 						PrintReportEvent(this,new PrintReportEventArgs(e.Graphics,rcContents,true));
 
 					// The counter jumps to FromPage so the footer and the HasMorePages test count
@@ -407,6 +407,7 @@ namespace DalleRex.CommonLib
 					// other way to reach them.
 					objEventClickPageSettings=objPageSettings;
 					objPrintPreview.ShowDialog();
+					objPrintPreview.Dispose();
 				} 
 				else
 					CreatePrintingDialog(objPrintDocument,objPageSettings);

@@ -174,6 +174,7 @@ namespace DalleRex.CommonLib
 		public void RemovePage(Control a_control)
 		{
 			this.pnlTabs.Controls.Remove(a_control);
+			this.Pages.Remove(a_control);
 			if(this.trvProperties.Nodes.Count > 0)
 			{
 				foreach(TreeNode node in this.trvProperties.Nodes)
@@ -234,12 +235,16 @@ namespace DalleRex.CommonLib
 					if(nodeToRemove == node)
 					{
 						node.Remove();
+						return true;
 					}
 				}
 			
 			}
-			if(parent.Nodes.Count > 0)
-				return RemovePageOrNode(parent.Nodes[0],controlToRemove,nodeToRemove);
+			foreach(TreeNode node in parent.Nodes)
+			{
+				if(RemovePageOrNode(node,controlToRemove,nodeToRemove))
+					return true;
+			}
 			return false;
 		}
 
@@ -364,9 +369,9 @@ namespace DalleRex.CommonLib
 
 		void SetAutoSize(bool a_blnFill)
 		{
+			m_blnAutoSizeControls = a_blnFill;
 			foreach(Control ctrl in this.pnlTabs.Controls)
 			{
-				m_blnAutoSizeControls = a_blnFill;
 				if(a_blnFill)
 					ctrl.Dock = System.Windows.Forms.DockStyle.Fill;
 				else
