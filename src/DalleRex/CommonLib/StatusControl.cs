@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using DalleRex.CommonLib;
 using Valmebex.Utilities; 
 namespace DalleRex.CommonLib
 {
@@ -382,7 +381,7 @@ namespace DalleRex.CommonLib
 			}
 		}
 
-		private void StatusBarProgressPanel_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+		private void StatusControl_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 			RefreshDisplay(e.Graphics);
 		}
@@ -427,23 +426,23 @@ namespace DalleRex.CommonLib
 
 			// The fraction is (pos - start) divided by the span; with start 50, end 100 and pos 70
 			// it is 0.4.
-			float nPercenage = GetPercent(pos);
+			float nPercentage = GetPercent(pos);
 			
 			System.Drawing.Brush brush = this.GetStatusBrush();
 			g.FillRectangle(m_statusBackground, bounds);
 			
 			switch (AnimationStyle)
 			{
-				case 1: // BottomToTop
+				case StyleBottomToTop:
 					// The fill grows upward: with height 200 and 0.4 the top moves down by 120 and
 					// an 80-pixel bar is drawn.
-					int nNewPos =  (int)(nPercenage * bounds.Height);
+					int nNewPos =  (int)(nPercentage * bounds.Height);
 					nNewPos = bounds.Height - nNewPos;
 					bounds = new Rectangle(bounds.Left, bounds.Top + nNewPos, bounds.Width , bounds.Height - nNewPos );
 					break;
-				case 2: // LeftToRight
-				case 3:
-					bounds.Width = (int)( nPercenage * bounds.Width) ;
+				case StyleLeftToRight:
+				case StyleLeftToRightVertText:
+					bounds.Width = (int)( nPercentage * bounds.Width) ;
 					break;
 				default:
 					// Any unknown style fills the whole frame with a crosshatch instead of a
@@ -466,7 +465,7 @@ namespace DalleRex.CommonLib
 			Rectangle rect = new Rectangle( m_BorderSize , m_BorderSize ,Width,Height); 
 			switch (AnimationStyle)
 			{
-				case 1: // BottomToTop
+				case StyleBottomToTop:
 					int nTitleHeight = 0;
 					if(this.ShowText)
 					{
@@ -479,10 +478,10 @@ namespace DalleRex.CommonLib
 					// rest of the control holds the position text.
 					rect= new Rectangle(rect.Left , rect.Top + nTitleHeight, (int)size.Width + 4, Height - nTitleHeight- m_BorderSize * 2 - 2);
 					break;
-				case 2: // LeftToRight
+				case StyleLeftToRight:
 					rect= new Rectangle(rect.Left, rect.Top + (int)size.Height + 4 , rect.Width - m_BorderSize * 2, (int)size.Height + 2);
 					break;
-				case 3: // LeftToRightVertText
+				case StyleLeftToRightVertText:
 					if(ShowText)
 					{
                         SizeF sizeT = g.MeasureString(this.Title, this.m_textFont);
@@ -520,17 +519,17 @@ namespace DalleRex.CommonLib
 			Point pntPosition	= new Point(rectTotal.Right / 2 , rectTotal.Bottom + 2);
 			switch(m_animationStyle)
 			{
-				case 1://Bottom To Top
+				case StyleBottomToTop:
 					pntEnd		= new Point(rectTotal.Left + 2, rectTotal.Top);
 					pntStart	= new Point(rectTotal.Left + 2, rectTotal.Bottom - (int)sizeText.Height);
 					pntPosition.X = rectTotal.Right + 2 ;	
 					pntPosition.Y = rectTotal.Bottom / 2;
 					break;
-				case 2://Left To Right
+				case StyleLeftToRight:
 					pntEnd		= new Point(rectTotal.Right - (int)sizeText.Width - 2, rectTotal.Top);
 					pntStart	= new Point(rectTotal.Left + 2, rectTotal.Top);
 					break;
-				case 3://Left To Right, vertical text
+				case StyleLeftToRightVertText:
 					pntPosition.X = rectTotal.Right + 2 ;	
 					pntPosition.Y = rectTotal.Top + (int)(rectTotal.Height / 2 - sizeText.Height / 2);
 					pntStart.Y = pntPosition.Y;
@@ -609,7 +608,7 @@ namespace DalleRex.CommonLib
 				nSize= nWidth;
 			
 			Rectangle bitmapRect = new Rectangle( 0, 0, 20, 20);
-			if(AnimationStyle == 1) // Bottom to top
+			if(AnimationStyle == StyleBottomToTop)
 				bitmapRect = new Rectangle(rectTotal.Left, rectTotal.Bottom/2 , nWidth, nSize);
 			else
 				bitmapRect = new Rectangle(rectTotal.Right/2, rectTotal.Top , nWidth, nSize);
@@ -645,7 +644,7 @@ namespace DalleRex.CommonLib
 			
 				switch (AnimationStyle)
 				{
-					case 1: // BottomToTop
+					case StyleBottomToTop:
                         // Thresholds share GetPercent with the bar, so a marker lines up with the
                         // fill edge at that value.
                         int nY = (int)(GetPercent(Bad) * rectTotal.Height);
@@ -659,8 +658,8 @@ namespace DalleRex.CommonLib
                         point3 = new Point(rectTotal.Left, nYBad);
                         point4 = new Point(rectTotal.Right, nYBad);
                         break;
-					case 2: // LeftToRight
-					case 3:
+					case StyleLeftToRight:
+					case StyleLeftToRightVertText:
                         int nX = (int)(GetPercent(Bad) * rectTotal.Width);
                         int nXBad = rectTotal.Left + nX;
 
@@ -688,7 +687,7 @@ namespace DalleRex.CommonLib
 		{
 			// The span is EndPoint minus StartPoint; if they are equal, the float division gives
 			// infinity or NaN rather than an exception.
-			return ((float)val - m_startPoint)/((float)m_endPoint - m_startPoint);
+			return (val - m_startPoint)/((float)m_endPoint - m_startPoint);
 		}
 		
         private System.Drawing.Brush GetStatusBrush()
@@ -710,19 +709,19 @@ namespace DalleRex.CommonLib
 			// The three checks split the position at the thresholds: at or above Good is
 			// excellent, from Bad up to Good is good, below Bad is bad. If Bad is above Good,
 			// IsGood is never true.
-			if(m_currentPosition >= (long)Good)
+			if(m_currentPosition >= Good)
 				return true;
 			return false;
         }
         public bool IsGood()
         {
-            if ((m_currentPosition >= (long)Bad && m_currentPosition < (long)Good))
+            if ((m_currentPosition >= Bad && m_currentPosition < Good))
                 return true;
             return false;
         }
         public bool IsBad()
         {
-            if ((m_currentPosition < (long)Bad))
+            if ((m_currentPosition < Bad))
                 return true;
             return false;
         }
@@ -739,7 +738,7 @@ namespace DalleRex.CommonLib
 			this.Size = new System.Drawing.Size(64, 224);
 			this.LocationChanged += new System.EventHandler(this.StatusControl_LocationChanged);
 			this.Resize += new System.EventHandler(this.StatusControl_Resize);
-			this.Paint += new System.Windows.Forms.PaintEventHandler(this.StatusBarProgressPanel_Paint);
+			this.Paint += new System.Windows.Forms.PaintEventHandler(this.StatusControl_Paint);
 			this.ResumeLayout(false);
 
 		}
