@@ -1,9 +1,4 @@
 using System;
-using Valmebex.Utilities ;
-using System.IO;
-using Valmebex.Printer ;
-using DalleRex.CommonLib;
-using System.Windows.Forms ;
 
 namespace Valmebex.Win32
 {
@@ -26,19 +21,19 @@ namespace Valmebex.Win32
 			FileAttributes = (FileAttributes) objFindData.FileAttributes;
 			// Each time is a 64-bit FILETIME, UTC 100-nanosecond intervals since 1601, split
 			// into a low and a high 32-bit half.
-			ulong nTimeT = objFindData.creationTime_lowDateTime;
-					nTimeT += (ulong)objFindData.creationTime_highDateTime << 32;
-			this.dtCreation = DateTime.FromFileTimeUtc((long)nTimeT);
-			nTimeT = objFindData.lastAccessTime_lowDateTime;
-			nTimeT += (ulong)objFindData.lastAccessTime_highDateTime << 32 ;
-			dtLastAccess = DateTime.FromFileTimeUtc((long)nTimeT);
-			nTimeT = objFindData.lastWriteTime_lowDateTime;
-			nTimeT += (ulong)objFindData.lastWriteTime_highDateTime << 32;
-			dtLastWrite = DateTime.FromFileTimeUtc((long)nTimeT) ;
+			ulong nValue = objFindData.creationTime_lowDateTime;
+					nValue += (ulong)objFindData.creationTime_highDateTime << 32;
+			this.dtCreation = DateTime.FromFileTimeUtc((long)nValue);
+			nValue = objFindData.lastAccessTime_lowDateTime;
+			nValue += (ulong)objFindData.lastAccessTime_highDateTime << 32 ;
+			dtLastAccess = DateTime.FromFileTimeUtc((long)nValue);
+			nValue = objFindData.lastWriteTime_lowDateTime;
+			nValue += (ulong)objFindData.lastWriteTime_highDateTime << 32;
+			dtLastWrite = DateTime.FromFileTimeUtc((long)nValue) ;
 			// The size is joined the same way from its two 32-bit halves.
-			nTimeT = objFindData.nFileSizeLow;
-			nTimeT += (ulong)objFindData.nFileSizeHigh << 32;
-			FileSize = nTimeT;
+			nValue = objFindData.nFileSizeLow;
+			nValue += (ulong)objFindData.nFileSizeHigh << 32;
+			FileSize = nValue;
 			FileName = objFindData.fileName ;
 			
 		}
