@@ -153,15 +153,15 @@ namespace Valmebex.Utilities
 			foreach (string strDirectory in arDirectories)
 			{
 				// Find the directory name.
-				string strDirectoryName1 = strDirectory;
-				if (strDirectoryName1.EndsWith("\\"))
-					strDirectoryName1 = strDirectoryName1.Substring(0, strDirectoryName1.Length - 1); // Remove trailing slash
+				string strSubDirectoryName = strDirectory;
+				if (strSubDirectoryName.EndsWith("\\"))
+					strSubDirectoryName = strSubDirectoryName.Substring(0, strSubDirectoryName.Length - 1); // Remove trailing slash
 
-				strDirectoryName1 = Path.GetFileName(strDirectoryName1);
+				strSubDirectoryName = Path.GetFileName(strSubDirectoryName);
 
 				// Each subfolder gets this folder's new copy as its target, so the tree shape is
 				// kept.
-				DirectoryCopy(Path.Combine(strOldPath, strDirectoryName1), strNewPath);
+				DirectoryCopy(Path.Combine(strOldPath, strSubDirectoryName), strNewPath);
 			}
 		}
 	}

@@ -28,12 +28,12 @@ namespace Valmebex.Utilities
 
 			bool bFirstTime = true;
 
-			foreach (ColumnHeader objClumnHeader in lstView.Columns)
+			foreach (ColumnHeader objColumnHeader in lstView.Columns)
 			{
 				if (bFirstTime==false)
 					strOutput = strOutput + "\t";
 
-				strOutput = strOutput + objClumnHeader.Text;
+				strOutput = strOutput + objColumnHeader.Text;
 
 				bFirstTime = false;
 			}

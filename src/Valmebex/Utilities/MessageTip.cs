@@ -116,10 +116,7 @@ namespace Valmebex.Utilities
 
             if (this.Parent != null)
             {
-                int x = Cursor.Position.X;
-                int y = Cursor.Position.Y;
-
-                this.Location = this.Parent.PointToClient(new Point(x, y));
+                this.Location = this.Parent.PointToClient(Cursor.Position);
 
                 // If the computed point lies outside the parent, the tip falls back to 5,5.
                 if (this.Location.X < 0 || this.Location.Y < 0 || this.Location.X > this.Parent.Right || this.Location.Y > this.Parent.Bottom)

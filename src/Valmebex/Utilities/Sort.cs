@@ -119,9 +119,9 @@ namespace Valmebex.Utilities
 		/// <param name="iRight">right index</param>
 		private static void Swap(object[] arValues, int iLeft, int iRight)
 		{
-			object objRight = arValues[iLeft];
+			object objLeft = arValues[iLeft];
 			arValues[iLeft] = arValues[iRight];
-			arValues[iRight] = objRight;
+			arValues[iRight] = objLeft;
 		}
 	}
 }

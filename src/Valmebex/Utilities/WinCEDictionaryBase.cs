@@ -254,21 +254,17 @@ namespace Valmebex.Utilities
 					}
 					else
 					{
-						ArgumentException objEx=new ArgumentException("Array is multi-dimensional","array");
-						throw (objEx);
+						throw new ArgumentException("Array is multi-dimensional","array");
 					}
 				}
 				else
 				{
-					ArgumentOutOfRangeException objEx=new ArgumentOutOfRangeException("index","Index is out of range");
-					
-					throw (objEx);
+					throw new ArgumentOutOfRangeException("index","Index is out of range");
 				}
 			}
 			else
 			{
-				ArgumentNullException objEx=new ArgumentNullException("array","Null array reference");
-				throw (objEx);
+				throw new ArgumentNullException("array","Null array reference");
 			}
 		}
 
