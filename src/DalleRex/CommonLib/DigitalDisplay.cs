@@ -4,7 +4,7 @@ namespace DalleRex.CommonLib
 {
 	public enum ClockFormat
 	{
-		Twelvem_HourFormat,
+		TwelveHourFormat,
 	}
 
 	public enum ClockType

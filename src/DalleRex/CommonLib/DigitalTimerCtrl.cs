@@ -19,7 +19,7 @@ namespace DalleRex.CommonLib
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Timer  m_ShowTimer;
         private System.Windows.Forms.Timer  m_ColonTimer;
-        private ClockFormat                 m_clockDisplayFormat = ClockFormat.Twelvem_HourFormat;
+        private ClockFormat                 m_clockDisplayFormat = ClockFormat.TwelveHourFormat;
         private ClockType                   m_clockType = ClockType.CountDown;
         private DigitalDisplay[]            m_DigitDisplay;
         private DigitalDisplay[]            m_ColonDisplay;
@@ -84,7 +84,6 @@ namespace DalleRex.CommonLib
             int height, width;
             int colonWidth;
             int space;
-            int unit;
 
             width = (int)(total.Width / 5.5);
             width -= widthSpace;
@@ -319,17 +318,13 @@ namespace DalleRex.CommonLib
             using (SolidBrush brush = new SolidBrush(BackColor))
                 g.FillRectangle(brush, 0, 0, Width, Height);
 
-            int hour = 0, min = 0;
-            hour = m_Hour;
-            min = m_Min;
-
             // Each number is split into tens and units digits, for example 45 gives 4 and 5. Only
             // two hour digits exist, so spans of 24 hours or more show hour modulo 24 because
             // Reset reads TimeSpan.Hours.
-            m_DigitDisplay[0].Draw(hour / 10, g);
-            m_DigitDisplay[1].Draw(hour % 10, g);
-            m_DigitDisplay[2].Draw(min / 10, g);
-            m_DigitDisplay[3].Draw(min % 10, g);
+            m_DigitDisplay[0].Draw(m_Hour / 10, g);
+            m_DigitDisplay[1].Draw(m_Hour % 10, g);
+            m_DigitDisplay[2].Draw(m_Min / 10, g);
+            m_DigitDisplay[3].Draw(m_Min % 10, g);
             m_DigitDisplay[4].Draw(m_Sec / 10, g);
             m_DigitDisplay[5].Draw(m_Sec % 10, g);
 

@@ -39,17 +39,16 @@ namespace DalleRex.CommonLib
 			string str = "-\b1234567890";
 			bool chkKeyPress = true;
 			char decSeparator = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator[0];
-			bool existsDoubleSeparator = false;
+			bool existsDecimalSeparator = false;
 			bool existsMinus = false;
 				
-			existsDoubleSeparator = (a_strText.IndexOf(decSeparator) == -1 ? false : true);
+			existsDecimalSeparator = (a_strText.IndexOf(decSeparator) == -1 ? false : true);
 			existsMinus = (a_strText.IndexOf('-') == -1 ? false : true);
 
 			if(bFloat) str = decSeparator.ToString() + str;
 
-			int count = 1;
-			if(existsDoubleSeparator) 
-			{	count--;
+			if(existsDecimalSeparator) 
+			{
 				str = str.Remove(0,1);
 			}
 			if(existsMinus)   str = str.Replace("-","");

@@ -383,7 +383,6 @@ namespace DalleRex.CommonLib
 					{
 						if(objPrintPreview.Controls[iControlIndex].GetType()==typeof(System.Windows.Forms.ToolStrip))
 						{
-							int iCurrentPosition=0;
 							System.Windows.Forms.ToolStrip objInternalTs=objPrintPreview.Controls[iControlIndex] as ToolStrip;
 
 							for(int iButtonIndex=0;iButtonIndex<objInternalTs.Items.Count;iButtonIndex++)
@@ -395,11 +394,9 @@ namespace DalleRex.CommonLib
 									objInternalTs.Items.RemoveAt(iButtonIndex);
 									objInternalTs.Items.Add(objNewPrintButton);
 								}
-
-								iCurrentPosition=iCurrentPosition+(int)objInternalTs.Items[iButtonIndex].Width+7;
 							}
 
-							objInternalTs.ItemClicked+=new ToolStripItemClickedEventHandler(myTool_ButtonClick);
+							objInternalTs.ItemClicked+=new ToolStripItemClickedEventHandler(objInternalTs_ItemClicked);
 						}
 					}
 
@@ -428,7 +425,7 @@ namespace DalleRex.CommonLib
 			objFormat.LineAlignment=StringAlignment.Center;
 			objFormat.Alignment=StringAlignment.Center;
 			objGraphics.DrawString(strTitle,TitleFont,PrintBrush,rcTitle,objFormat);
-			return((int)rcTitle.Height);
+			return(rcTitle.Height);
 		}
 
 		private int DrawHeader(Graphics objGraphics, Rectangle rcBounds, string strLeft, string strMid, string strRight)
@@ -482,7 +479,7 @@ namespace DalleRex.CommonLib
 			return(rcFooter.Height);
 		}
 
-		private void myTool_ButtonClick(object sender, ToolStripItemClickedEventArgs e)
+		private void objInternalTs_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
 		{
 			// Which button was clicked
 			if(e.ClickedItem.Tag as string=="Print")

@@ -145,8 +145,8 @@ namespace DalleRex.CommonLib
 
 		public TreeNode AddCategory(string strCategory,TreeNode objParent)
 		{
-			TreeNodeCollection pNode = objParent != null ? objParent.Nodes : this.trvProperties.Nodes;
-			TreeNode objNode = pNode.Add(strCategory);
+			TreeNodeCollection nodeColl = objParent != null ? objParent.Nodes : this.trvProperties.Nodes;
+			TreeNode objNode = nodeColl.Add(strCategory);
 			objNode.ImageIndex = 0;
 			objNode.SelectedImageIndex = 1;
 			return objNode;
@@ -428,7 +428,7 @@ namespace DalleRex.CommonLib
 				e.Node.ImageIndex = 0;
 		}
 
-		private void PropertiesControl_Load(object sender, EventArgs _e)
+		private void PropertiesControl_Load(object sender, EventArgs e)
 		{
 			//make sure to invalidate treeview width 
 			int treeWidth = this.trvProperties.Width;
